@@ -140,6 +140,80 @@ public class MainForm : Form {
 
     public List<string> FileList { get; set; }
 
+    public MainForm() {
+        Instance = this;
+        InitializeComponent();
+    }
+
+    private void InitializeComponent() {
+        this.components = new Container();
+        this.tabControl1 = new TabControl();
+        this.tabPage1 = new TabPage();
+        this.tabPage2 = new TabPage();
+        this.tabPage3 = new TabPage();
+        this.tabPage4 = new TabPage();
+        this.treeView1 = new TreeView();
+        this.treeView2 = new TreeView();
+        this.PreviewBrowser = new WebBrowser();
+        this.viewSettings1 = new ViewSettings();
+        this.infoPanel = new InfoPanelControl();
+        this.progressBar1 = new ProgressBar();
+        this.ProgressLabel = new Label();
+        this.TitleLabel = new Label();
+        this.SubtitleLabel = new Label();
+        this.PathLabel = new Label();
+        this.CountLabel = new Label();
+        this.StatusLabel = new Label();
+        this.ErrorLabel = new Label();
+        this.SuspendLayout();
+        //
+        // tabControl1
+        //
+        this.tabControl1.Controls.AddRange(new Control[] { this.tabPage1, this.tabPage2, this.tabPage3, this.tabPage4 });
+        this.tabControl1.Dock = DockStyle.Fill;
+        this.tabPage1.Text = "Folders";
+        this.tabPage1.Controls.Add(this.treeView1);
+        this.tabPage2.Text = "Results";
+        this.tabPage2.Controls.Add(this.treeView2);
+        this.tabPage3.Text = "Preview";
+        this.tabPage3.Controls.Add(this.PreviewBrowser);
+        this.tabPage4.Text = "View";
+        this.tabPage4.Controls.Add(this.viewSettings1);
+        this.treeView1.Dock = DockStyle.Fill;
+        this.treeView2.Dock = DockStyle.Fill;
+        this.PreviewBrowser.Dock = DockStyle.Fill;
+        this.viewSettings1.Dock = DockStyle.Fill;
+        //
+        // infoPanel
+        //
+        this.infoPanel.Dock = DockStyle.Right;
+        this.infoPanel.Width = 200;
+        //
+        // the strip of labels and progress controls along the bottom edge
+        //
+        this.progressBar1.Dock = DockStyle.Bottom;
+        foreach (Label label in new[] { this.TitleLabel, this.SubtitleLabel, this.PathLabel, this.CountLabel, this.StatusLabel, this.ErrorLabel, this.ProgressLabel }) {
+            label.Dock = DockStyle.Bottom;
+            label.Height = 20;
+        }
+        this.TitleLabel.Text = "Title";
+        this.SubtitleLabel.Text = "Subtitle";
+        this.PathLabel.Text = "Path";
+        this.CountLabel.Text = "0 files";
+        this.StatusLabel.Text = "Ready";
+        this.ErrorLabel.Text = "No errors";
+        this.ProgressLabel.Text = "Progress";
+        //
+        // MainForm
+        //
+        this.ClientSize = new Size(900, 640);
+        this.Controls.Add(this.tabControl1);
+        this.Controls.Add(this.infoPanel);
+        this.Controls.AddRange(new Control[] { this.TitleLabel, this.SubtitleLabel, this.PathLabel, this.CountLabel, this.StatusLabel, this.ErrorLabel, this.ProgressLabel, this.progressBar1 });
+        this.Text = "Security";
+        this.ResumeLayout(false);
+    }
+
     private sealed class SearchFilter {
         public string Pattern { get; set; }
         public HashSet<string> ExcludedNames { get; }
