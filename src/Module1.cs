@@ -136,7 +136,7 @@ public class MainForm : Form {
     /// The return value is the previous execution state, or zero if the call failed.
     /// </summary>
     [DllImport("kernel32.dll")]
-    public static extern uint SetThreadExecutionState(uint p0);
+    public static extern uint SetThreadExecutionState(uint esFlags);
 
     public List<string> FileList { get; set; }
 
