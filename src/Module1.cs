@@ -307,7 +307,7 @@ public class FileSearchForm : Form {
     Panel panel4;
     Panel panel5;
     ProgressBar progressBar1;
-    System.ComponentModel.BackgroundWorker backgroundWorker1;
+    BackgroundWorker backgroundWorker1;
     Panel panel6;
     Label label3, label4, label5, label6, label7;
     Panel panel7, panel8, panel9;
